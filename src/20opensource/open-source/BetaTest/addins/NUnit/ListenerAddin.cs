@@ -7,9 +7,12 @@ using JetBrains.TeamCity.Utils;
 using NUnit.Core.Extensibility;
 
 namespace JetBrains.BuildServer.NUnitAddin {
+  [NUnitAddin]
   public class ListenerAddin: IAddin {
     private readonly IContainer myContainer = new JetContainer();
     
+    public ListenerAddin(): this(new ArrayList()) {}
+
     public ListenerAddin(ArrayList assemblies) {
       foreach(Assembly a in assemblies)
         myContainer.Binder.BindAssembly(a);
