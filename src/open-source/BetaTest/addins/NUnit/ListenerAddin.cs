@@ -28,8 +28,8 @@ namespace JetBrains.BuildServer.NUnitAddin {
           Console.Error.WriteLine("TeamCity addin doesn't support NUnit < 2.4.6");
           return false;
         } else if (nunitVersion.Major == 2 && nunitVersion.Minor == 4 && nunitVersion.Build == 6) {
-          // As NUnit 2.4.6 doesn't support nnit.Core.Extensibility.EventListenerPointAttribute
-          // we may access EventsListener extension point directly.
+          // As NUnit 2.4.6 doesn't support NUnit.Core.Extensibility.EventListenerPointAttribute
+          // we may access EventListeners extension point directly.
           // See bug report http://www.nunit.org/jira/browse/NUN-63
           listeners = (IExtensionPoint) host.GetType().GetField("listeners", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(host);
         } else {
